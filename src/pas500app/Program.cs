@@ -41,7 +41,7 @@ namespace pas500
             {
                 return Fail("GetResource", slot, true);
             }
-            for (int i = 0; i < resource.dwNumIOPorts; i++)
+            for (UInt32 i = 0; i < resource.dwNumIOPorts; i++)
             {
                 Console.WriteLine("I/O window: base 0x{0:X}, length 0x{1:X}", resource.dwIOPortBase[i], resource.dwIOPortLength[i]);
             }
