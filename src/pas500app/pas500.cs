@@ -53,28 +53,28 @@ namespace pas500
         public struct Resource
         {
             public UInt32 dwNumMemWindows;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*9)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_MEM)]
             public UInt32[] dwMemBase;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*9)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_MEM)]
             public UInt32[] dwMemLength;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*9)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_MEM)]
             public UInt32[] dwMemAttrib;
             public UInt32 dwNumIOPorts;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*20)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_IO)]
             public UInt32[] dwIOPortBase;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*20)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_IO)]
             public UInt32[] dwIOPortLength;
             public UInt32 dwNumIRQs;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*7)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_IRQ)]
             public UInt32[] dwIRQRegisters;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*7)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_IRQ)]
             public UInt32[] dwIRQAttrib;
             public UInt32 dwNumDMAs;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*7)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_DMA)]
             public UInt32[] dwDMALst;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*7)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=MAX_DMA)]
             public UInt32[] dwDMAAttrib;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst=1*3)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=3)]
             public UInt32[] dwReserved1;
         }
 
